@@ -1,0 +1,6 @@
+namespace RtfSharp.Models;
+
+public struct RtfParagraphStyle
+{
+    public int IndentationLevel { get; set; }
+}
