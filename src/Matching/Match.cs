@@ -40,7 +40,7 @@ public readonly struct Match<T>
             }
         }
 
-        return true;
+        return matches.IsEmpty || matches[0].Tag is MatchType.Rest;
     }
 
     public bool On(Span<T> values) => On(values, false);

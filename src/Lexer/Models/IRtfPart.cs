@@ -1,0 +1,5 @@
+namespace RtfSharp.Lexer.Models;
+
+public interface IRtfPart
+{
+}

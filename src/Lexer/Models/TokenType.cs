@@ -1,0 +1,7 @@
+namespace RtfSharp.Lexer.Models;
+
+public enum TokenType
+{
+    Control,
+    Text,
+}

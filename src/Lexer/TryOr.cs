@@ -1,0 +1,3 @@
+namespace RtfSharp.Lexer;
+
+public delegate ParseScope TryOr(ReadOnlySpan<char> text);

@@ -1,0 +1,9 @@
+namespace RtfSharp.Matching;
+
+public enum MatchType
+{
+    Exact,
+    Fn,
+    Many,
+    Rest,
+}

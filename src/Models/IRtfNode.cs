@@ -1,0 +1,5 @@
+namespace RtfSharp.Models;
+
+public interface IRtfNode
+{
+}
