@@ -40,7 +40,8 @@ public static class RtfParser
     {
         if (part is Token { Type: TokenType.Control } control)
         {
-            HandleControlToken(control, ref currentStyle, ref indentationLevel, ref currentTextAlignment, fontTable, colorTable, iter, results);
+            for (Token? word = control; word is not null; word = word.Next)
+                HandleControlToken(word, ref currentStyle, ref indentationLevel, ref currentTextAlignment, fontTable, colorTable, iter, results);
         }
         else if (part is Token { Type: TokenType.Text } textToken)
         {
@@ -108,7 +109,7 @@ public static class RtfParser
                 if (name is not Token nameToken) return;
 
                 var text = nameToken.Text;
-                fontTable[fontid] = text;
+                fontTable[fontid] = text.TrimEnd(';');
             }
             else
             {
@@ -128,11 +129,17 @@ public static class RtfParser
         }
         else if (control.Text == "colortbl")
         {
+            IRtfPart? first = control.Next;
+            if (first is null) colorTable.Add(default);
             while (true)
             {
-                iter.Consume();
-                var red = iter.Current;
-                if (red is not Token rT || !rT.Text.Contains("red")) return;
+                var red = first ?? (iter.Consume() ? iter.Current : null);
+                first = null;
+                if (red is not Token rT || !rT.Text.Contains("red"))
+                {
+                    if (red is not null) HandlePart(red, ref currentStyle, ref indentationLevel, ref currentTextAlignment, iter, results, fontTable, colorTable);
+                    return;
+                }
 
                 var green = rT.Next;
                 if (green is null) return;
@@ -147,7 +154,7 @@ public static class RtfParser
             }
         }
 
-        if (control.Text.StartsWith("fs"))
+        if (control.Text.When(MatchStr.Eq("fs"), Match.Fn<char>(n => char.IsDigit(n)), Match.Rest()))
         {
             var amt = int.Parse(control.Text.Replace("fs", ""));
             currentStyle.FontSize = amt;
