@@ -74,7 +74,7 @@ public static class RtfParser
                     IndentationLevel = indentationLevel,
                     TextAlignment = currentTextAlignment,
                     Style = currentStyle,
-                    Text = text,
+                    Text = text.Replace("&#xA", "\n"),
                 };
             }
             results.Add(chunk);
@@ -98,11 +98,12 @@ public static class RtfParser
         Iter iter,
         List<IRtfNode> results)
     {
-        if (control.Text.When(Match.Exact('f'), Match.Fn<char>(n => char.IsDigit(n))))
+        if (control.Text.When(Match.Exact('f'), Match.Fn<char>(n => char.IsDigit(n)), Match.Rest()))
         {
-            var fontid = int.Parse(control.Text[1].ToString(), System.Globalization.CultureInfo.InvariantCulture);
+            var fontid = int.Parse(control.Text[1..], System.Globalization.CultureInfo.InvariantCulture);
             var charset = control.Next;
-            if (charset is { Text: "fcharset0" })
+            while (charset is not null && !charset.Text.StartsWith("fcharset")) charset = charset.Next;
+            if (charset is not null)
             {
                 iter.Consume();
                 var name = iter.Current;
@@ -159,7 +160,7 @@ public static class RtfParser
             var amt = int.Parse(control.Text.Replace("fs", ""));
             currentStyle.FontSize = amt;
         }
-        else if (control.Text.StartsWith("cf"))
+        else if (control.Text.When(MatchStr.Eq("cf"), Match.Fn<char>(n => char.IsDigit(n)), Match.Rest()))
         {
             var amt = int.Parse(control.Text.Replace("cf", ""));
             if (amt >= 0 && amt < colorTable.Count)
@@ -171,21 +172,21 @@ public static class RtfParser
         {
             indentationLevel = int.Parse(control.Text.Replace("itap", ""));
         }
-        else if (control.Text == "b")
+        else if (control.Text is "b" or "b0")
         {
-            currentStyle.Bold = true;
+            currentStyle.Bold = control.Text == "b";
         }
-        else if (control.Text == "i")
+        else if (control.Text is "i" or "i0")
         {
-            currentStyle.Italic = true;
+            currentStyle.Italic = control.Text == "i";
         }
-        else if (control.Text == "ul")
+        else if (control.Text is "ul" or "ul0")
         {
-            currentStyle.Underline = true;
+            currentStyle.Underline = control.Text == "ul";
         }
-        else if (control.Text == "strike")
+        else if (control.Text is "strike" or "strike0")
         {
-            currentStyle.Strikethrough = true;
+            currentStyle.Strikethrough = control.Text == "strike";
         }
 
         else if (control.Text == "ql")
@@ -208,9 +209,11 @@ public static class RtfParser
         else if (control.Text == "pict")
         {
             var picwgoal = control.Next;
+            while (picwgoal is not null && !picwgoal.Text.StartsWith("picwgoal")) picwgoal = picwgoal.Next;
             if (picwgoal is null) return;
 
             var pichgoal = picwgoal.Next;
+            while (pichgoal is not null && !pichgoal.Text.StartsWith("pichgoal")) pichgoal = pichgoal.Next;
             if (pichgoal is null) return;
 
             var width = int.Parse(picwgoal.Text.Replace("picwgoal", ""), System.Globalization.CultureInfo.InvariantCulture);

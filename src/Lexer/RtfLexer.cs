@@ -5,6 +5,8 @@ namespace RtfSharp.Lexer;
 
 public static class RtfLexer
 {
+    static readonly Encoding Ansi = CodePagesEncodingProvider.Instance.GetEncoding(1252)!;
+
     public static List<IRtfPart> Lex(string rtf)
     {
         var text = rtf.AsSpan();
@@ -81,7 +83,7 @@ public static class RtfLexer
         {
             if (rest.StartsWith("\\'") && rest.Length >= 4)
             {
-                result.Append((char)Convert.FromHexString(rest[2..4])[0]);
+                result.Append(Ansi.GetString(Convert.FromHexString(rest[2..4])));
                 rest = rest[4..];
             }
             else if (rest.Length > 1 && rest[0] == '\\' && "\\{}".Contains(rest[1]))

@@ -22,5 +22,6 @@ public class LexerTests
         Assert.Equal(@"\red200\green0\blue0 \red0\green0\blue255", Dump(RtfLexer.Lex(@"\red200\green0\blue0;\red0\green0\blue255;")));
         Assert.Equal(@"\b 'bold' '&#xA' \pard\li-360 '&#xA' '&#xA' 'x'", Dump(RtfLexer.Lex("\\b bold\\par\\pard\\li-360\\line \\\r\nx")));
         Assert.Equal(@"'café {x}y' {\*\shppict {\pict}}", Dump(RtfLexer.Lex("caf\\'e9 \\{x\\}\r\ny{\\*\\shppict{\\pict}}")));
+        Assert.Equal("'“x” –'", Dump(RtfLexer.Lex(@"\'93x\'94 \'96")));
     }
 }

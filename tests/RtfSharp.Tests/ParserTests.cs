@@ -21,6 +21,8 @@ public class ParserTests
             node => Assert.IsType<RtfImage>(node),
             node => Assert.IsType<RtfEndOfLineChunk>(node),
             node => Assert.Equal("Bye", Assert.IsType<RtfBeginLineChunk>(node).Text));
+
+        Assert.Equal(["A", "\n"], Parse(@"{A\par\par B}").OfType<RtfBeginLineChunk>().Select(line => line.Text));
     }
 
     [Fact]
@@ -30,6 +32,9 @@ public class ParserTests
 
         Assert.Equal(28, style.FontSize);
         Assert.True(style.Bold && style.Italic && style.Underline && style.Strikethrough);
+
+        style = StyleOf(Parse(@"{\b\i\ul\strike Styled \b0\i0\ul0\strike0 Plain}"), "Plain");
+        Assert.False(style.Bold || style.Italic || style.Underline || style.Strikethrough);
     }
 
     [Fact]
@@ -47,6 +52,9 @@ public class ParserTests
         var nodes = Parse(@"{\fonttbl{\f0\fswiss Arial;}}{\fs20 Text}");
 
         Assert.Equal(20, StyleOf(nodes, "Text").FontSize);
+
+        nodes = Parse(@"{\fonttbl{\f0\fswiss\fcharset0 Arial;}{\f12\fcharset204 Courier;}}{\f0 A}{\f12 B}");
+        Assert.Equal(["Arial", "Courier"], nodes.OfType<RtfChunk>().Select(chunk => chunk.Style.Font));
     }
 
     [Fact]
@@ -61,6 +69,9 @@ public class ParserTests
         nodes = Parse(@"{\colortbl;\red255\green0\blue0;}{\cf1 Red}{\cf0 Auto}");
         Assert.Equal(new Color(255, 0, 0), StyleOf(nodes, "Red").FontColor);
         Assert.Equal(default, StyleOf(nodes, "Auto").FontColor);
+
+        nodes = Parse(@"{\colortbl;\red255\green0\blue0;}{\cf1\cfpat0 Shaded}");
+        Assert.Equal(new Color(255, 0, 0), StyleOf(nodes, "Shaded").FontColor);
     }
 
     [Fact]
@@ -79,5 +90,8 @@ public class ParserTests
         Assert.Equal("iVBORw0KGgo=", image.Base64);
         Assert.Equal((2880, 720), (image.WidthTwips, image.HeightTwips));
         Assert.Equal((192d, 48d), image.GetSize());
+
+        image = Assert.IsType<RtfImage>(Assert.Single(Parse("{\\pict\\picscalex100\\picw32\\pich16\\picwgoal480\\pichgoal240\\pngblip\n89504e47}")));
+        Assert.Equal((480, 240), (image.WidthTwips, image.HeightTwips));
     }
 }
