@@ -13,7 +13,7 @@ public readonly struct Match<T>
 
     internal Match(T exact, Predicate<T> fn, Match<T>[]? many, MatchType tag) => (_exact, _fn, _many, _tag) = (exact, fn, many, tag);
 
-    static bool MatchAl(Span<T> values, Span<Match<T>> matches, bool openBounded)
+    static bool MatchAll(Span<T> values, Span<Match<T>> matches, bool openBounded)
     {
         if (matches.IsEmpty && !values.IsEmpty) return false;
         if (values.IsEmpty && !matches.IsEmpty && matches[0].Tag is not MatchType.Rest) return false;
@@ -23,7 +23,7 @@ public readonly struct Match<T>
             if (matches.IsEmpty) return openBounded;
 
             var cur = matches[0];
-            if (Equals(cur, null) || !cur.On(values, true)) return false;
+            if (!cur.On(values, true)) return false;
 
             switch (cur.Tag)
             {
@@ -48,7 +48,7 @@ public readonly struct Match<T>
     {
         MatchType.Exact => values.Length > 0 && Equals(values[0], _exact),
         MatchType.Fn => values.Length > 0 && _fn(values[0]),
-        MatchType.Many => MatchAl(values, _many, openBounded),
+        MatchType.Many => MatchAll(values, _many, openBounded),
         MatchType.Rest => true,
         _ => throw new Exception("Invalid match type"),
     };
