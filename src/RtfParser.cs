@@ -20,9 +20,7 @@ public static class RtfParser
 
         while (iter.Consume())
         {
-            var current = iter.Current;
-
-            HandlePart(current, ref currentStyle, ref indentationLevel, ref currentTextAlignment, iter, result, fontTable, colorTable);
+            HandlePart(iter.Current, ref currentStyle, ref indentationLevel, ref currentTextAlignment, iter, result, fontTable, colorTable);
         }
 
         return result;
@@ -106,11 +104,9 @@ public static class RtfParser
             if (charset is not null)
             {
                 iter.Consume();
-                var name = iter.Current;
-                if (name is not Token nameToken) return;
+                if (iter.Current is not Token nameToken) return;
 
-                var text = nameToken.Text;
-                fontTable[fontid] = text.TrimEnd(';');
+                fontTable[fontid] = nameToken.Text.TrimEnd(';');
             }
             else
             {
@@ -157,8 +153,7 @@ public static class RtfParser
 
         if (control.Text.When(MatchStr.Eq("fs"), Match.Fn<char>(n => char.IsDigit(n)), Match.Rest()))
         {
-            var amt = int.Parse(control.Text.Replace("fs", ""));
-            currentStyle.FontSize = amt;
+            currentStyle.FontSize = int.Parse(control.Text.Replace("fs", ""));
         }
         else if (control.Text.When(MatchStr.Eq("cf"), Match.Fn<char>(n => char.IsDigit(n)), Match.Rest()))
         {
